@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ISpeedReporter {
+	float Speed { get; }
+	float MaxSpeed { get; }
+}
