@@ -22,6 +22,7 @@ public class LevelStart : MonoBehaviour
             new WeightedGraph<Waypoint, (Matrix MNEW, float DMIN, List<Vector3> Y)>();
         SceneManager.LoadScene(SceneManager.GetActiveScene().name, LoadSceneMode.Single);
         pause.SetActive(true);
+        Time.timeScale = 1;
     }
 
     public void StartGame() {

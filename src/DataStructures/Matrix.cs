@@ -107,7 +107,7 @@ namespace DataStructures {
 
 			float totalDistance = 0;
 
-			for (int i = 1; i < steps; i++) {
+			for (int i = 1; i <= steps; i++) {
 				Vector3 current = (Vector3) (bezierProduct * Bezier (i / (float) steps));
 				totalDistance += Vector3.Distance (prev, current);
 				prev = current;

@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using UnityEngine;
+using DataStructures;
+
+public class Waypoint : MonoBehaviour
+{
+    //the road graph: each pair is the Bezier road from one waypoint to the next
+    public static WeightedGraph<Waypoint, (Matrix MNEW, float DMIN, List<Vector3> Y)> Back =
+        new WeightedGraph<Waypoint, (Matrix MNEW, float DMIN, List<Vector3> Y)>();
+    //where the goal cars start, first come first taken
+    public static List<Waypoint> startLocations = new List<Waypoint>();
+
+    //the waypoints that the road goes on to
+    public List<Waypoint> next;
+    public bool isStartLocation;
+
+    void Awake()
+    {
+        if (isStartLocation)
+        {
+            startLocations.Add(this);
+        }
+
+        foreach (Waypoint to in next)
+        {
+            //the inner control points lie along each waypoint's facing
+            Vector3 from = transform.position, end = to.transform.position;
+            float reach = Vector3.Distance(from, end) / 3;
+            List<Vector3> y = new List<Vector3> { from, from + transform.forward * reach, end - to.transform.forward * reach, end };
+            Matrix mnew = Matrix.BezierProduct(y[0], y[1], y[2], y[3]);
+            float dmin = Matrix.PathLength(mnew);
+            Back.Pair(this, to, dmin, (mnew, dmin, y));
+        }
+    }
+}
