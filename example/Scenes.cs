@@ -138,7 +138,7 @@ public static class Scenes
         // points along the way the paper goes from its start, and one health
         for (int i = 1; i <= 4; i++)
         {
-            GameObject pickUp = Make(i < 4 ? "Point" : "Health", null, i < 4 ? "PickUp" : "HealthPickUp");
+            GameObject pickUp = Make(i < 4 ? "Point" : "HealthPickUp", null, i < 4 ? "PickUp" : "HealthPickUp");
             pickUp.transform.position = start + new Vector3(0, 0, 4 * i);
             pickUp.AddComponent<Collider>().isTrigger = true;
         }

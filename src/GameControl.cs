@@ -25,6 +25,12 @@ public class GameControl : MonoBehaviour
         
     }
 
+    //kept across scenes, so it follows the camera of each scene loaded
+    void OnLevelWasLoaded(int level)
+    {
+        cameraPosition = Camera.main.transform;
+    }
+
     void FixedUpdate()
     {
         float x = Input.GetAxis("Horizontal");
