@@ -110,33 +110,23 @@ public class GameTests
     }
 
     [Fact]
-    public void PaperPicksUpAPoint()
-    {
-        Game.Load("MainScene");
-        GameObject sheet = GameObject.Find("PaperSheet"), point = GameObject.Find("Point");
-        sheet.transform.position = point.transform.position;
-        Engine.Step();
-        Assert.False(point.activeSelf);
-        Assert.Equal(1, Game.Get<PickUpScript>("Player").count);
-        Assert.Equal("Score: 1/50", Game.Get<Text>("Score").text);
-        Assert.True(sheet.GetComponent<AudioSource>().isPlaying);
-    }
-
-    [Fact]
-    public void PointsAndHealthPickUpsEachDoTheirOwnPart()
+    public void PaperPicksUpPointsAndHealth()
     {
         Game.Load("MainScene");
         HealthManager health = Game.Get<HealthManager>("HealthManager");
         health.damage(3);
-        Transform sheet = GameObject.Find("PaperSheet").transform;
-        sheet.position = GameObject.Find("Point").transform.position;
+        GameObject sheet = GameObject.Find("PaperSheet"), point = GameObject.Find("Point"), pickUp = GameObject.Find("HealthPickUp");
+        sheet.transform.position = point.transform.position;
         Engine.Step();
-        Assert.Equal(7, health.playerHealth);
-        GameObject pickUp = GameObject.Find("HealthPickUp");
-        sheet.position = pickUp.transform.position;
+        Assert.False(point.activeSelf);
+        Assert.Equal((1, 7f), (Game.Get<PickUpScript>("Player").count, health.playerHealth));
+        Assert.Equal("Score: 1/50", Game.Get<Text>("Score").text);
+        Assert.True(sheet.GetComponent<AudioSource>().isPlaying);
+
+        sheet.transform.position = pickUp.transform.position;
         Engine.Step();
         Assert.False(pickUp.activeSelf);
-        Assert.Equal((8f, 1), (health.playerHealth, Game.Get<PickUpScript>("Player").count));
+        Assert.Equal((1, 8f), (Game.Get<PickUpScript>("Player").count, health.playerHealth));
     }
 
     [Fact]

@@ -106,15 +106,17 @@ namespace UnityEngine
             Component component = (Component)Activator.CreateInstance(type);
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
-                bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField));
-                if (serialized && field.GetValue(component) == null && field.FieldType.IsArray)
+                Type fieldType = field.FieldType;
+                if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && field.GetValue(component) == null)
                 {
-                    field.SetValue(component, Array.CreateInstance(field.FieldType.GetElementType(), 0));
-                }
-                else if (serialized && field.GetValue(component) == null && field.FieldType.IsGenericType
-                    && field.FieldType.GetGenericTypeDefinition() == typeof(List<>))
-                {
-                    field.SetValue(component, Activator.CreateInstance(field.FieldType));
+                    if (fieldType.IsArray)
+                    {
+                        field.SetValue(component, Array.CreateInstance(fieldType.GetElementType(), 0));
+                    }
+                    else if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
+                    {
+                        field.SetValue(component, Activator.CreateInstance(fieldType));
+                    }
                 }
             }
             Attach(component);
