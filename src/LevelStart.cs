@@ -51,6 +51,9 @@ public class LevelStart : MonoBehaviour
         //default paper ball
         paperStateManager.currentStateID = 2;
         ballController.enabled = true;
+        player.SetActive(false);
+        player = ballController.gameObject;
+        player.SetActive(true);
         player.transform.SetPositionAndRotation(new Vector3(-32.52992f, 79.83f, 60.5272f), new Quaternion(0f, 0f, 0f, 0f));
 
         //Reset Health

@@ -151,14 +151,15 @@ public class GameTests
     public void TutorialResetPutsTheBallBackAtTheStart()
     {
         Game.Load("Tutorial");
-        Transform ball = GameObject.Find("PaperBall").transform;
-        ball.position += new Vector3(30, 0, 0);
+        GameObject ball = GameObject.Find("PaperBall"), bird = Game.Form("ArrowUp", 1);
+        bird.transform.position += new Vector3(30, 0, 0);
         HealthManager health = Game.Get<HealthManager>("HealthManager");
         health.damage(10);
         Engine.Step();
         GameObject.Find("Death Canvas (1)").SendMessage("tutorialReset");
         Engine.Step();
-        Game.Near(new Vector3(-32.52992f, 79.83f, 60.5272f), ball.position);
+        Assert.Equal((true, false), (ball.activeSelf, bird.activeSelf));
+        Game.Near(new Vector3(-32.52992f, 79.83f, 60.5272f), bird.transform.position);
         Assert.Equal((10f, 10f, 1f), (health.playerHealth, health.playerStamina, Time.timeScale));
         Assert.Equal(0, Game.Get<CanvasGroup>("Death Canvas (1)").alpha);
         Assert.NotNull(GameObject.Find("Pause Menu Canvas (1)"));
