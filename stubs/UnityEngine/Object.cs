@@ -141,7 +141,7 @@ namespace UnityEngine
             {
                 if (g.activeInHierarchy && !was)
                 {
-                    g.Wake();
+                    g.Scripts().ForEach(s => s.Wake());
                 }
                 else if (!g.activeInHierarchy && was)
                 {
