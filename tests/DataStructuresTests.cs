@@ -59,6 +59,7 @@ public class DataStructuresTests
         Game.Near(road[0], (Vector3)(product * Matrix.Bezier(0)));
         Game.Near(road[3], (Vector3)(product * Matrix.Bezier(1)));
         Assert.Equal(10, Matrix.PathLength(product), 3);
+        Assert.Equal(10, Matrix.PathLength(Matrix.BezierProduct(new Vector2(0, 0), new Vector2(0, 10 / 3f), new Vector2(0, 20 / 3f), new Vector2(0, 10))), 3);
         Game.Near(Vector3.forward, Matrix.BezierTangent(road, 0.3f).normalized);
 
         Assert.True(Comparison.Equals(1f, 1.009f));

@@ -169,7 +169,7 @@ namespace DataStructures {
 		public static explicit operator Vector2 (Matrix m) =>
 			new Vector2 (m[0, 0], m[1, 0]);
 		public static explicit operator Vector3 (Matrix m) =>
-			new Vector3 (m[0, 0], m[1, 0], m[2, 0]);
+			new Vector3 (m[0, 0], m[1, 0], m.M > 2 ? m[2, 0] : 0);
 		public static explicit operator Vector4 (Matrix m) =>
 			new Vector4 (m[0, 0], m[1, 0], m[2, 0], m[3, 0]);
 
