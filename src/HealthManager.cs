@@ -169,6 +169,8 @@ public class HealthManager : MonoBehaviour
         //When added health, the max stamina is increased too
         //Really caters to the mechanic of levelling up yo
         maxStamina = playerHealth;
+        //health back, so a later death shows the death canvas again
+        loopFix = true;
         updateBars();
     }
 

@@ -163,6 +163,10 @@ public class GameTests
         Assert.Equal((10f, 10f, 1f), (health.playerHealth, health.playerStamina, Time.timeScale));
         Assert.Equal(0, Game.Get<CanvasGroup>("Death Canvas (1)").alpha);
         Assert.NotNull(GameObject.Find("Pause Menu Canvas (1)"));
+
+        health.damage(10);
+        Engine.Step();
+        Assert.Equal((1f, 0f), (Game.Get<CanvasGroup>("Death Canvas (1)").alpha, Time.timeScale));
     }
 
     [Fact]
