@@ -153,7 +153,7 @@ public class PaperStateManager : MonoBehaviour
 
         if (velo.magnitude != 0)
         {
-            states[nextStateID].GetComponent<Rigidbody>().velocity.Set(velo.x, velo.y, velo.z);
+            states[nextStateID].GetComponent<Rigidbody>().velocity = velo;
         }
 
         states[nextStateID].GetComponent<Rigidbody>().angularVelocity = Vector3.zero;

@@ -17,8 +17,10 @@ public class PaperTests
         Assert.Same(bird, Camera.main.GetComponent<CameraController>().player);
         Assert.Equal(3, paper.GetComponent<Animator>().GetInteger("PaperStateID"));
 
+        bird.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 2);
         GameObject plane = Game.Form("ArrowRight", -1);
         Assert.Equal(1, paper.currentStateID);
+        Game.Near(new Vector3(0, 0, 2), plane.GetComponent<Rigidbody>().velocity);
         Game.Near(Camera.main.transform.forward, -plane.transform.right);
     }
 
