@@ -108,7 +108,7 @@ public class PlanePhysicsTest : MonoBehaviour
         }
         else if (_2dAngle > 90 || _2dAngle < -90)
         {
-            velo -= tiltUpSpeedLoss * Mathf.Abs(_2dAngle - 180) / 90;
+            velo -= tiltUpSpeedLoss * Mathf.Abs(_2dAngle - 90) / 90;
         }
 
         if (velo > maxVelo)

@@ -64,6 +64,11 @@ public class PaperTests
         plane.velo = 0.5f;
         Engine.Step();
         Assert.True(plane.velo < 0.5f, "climbing loses speed");
+        float gentleLoss = 0.5f - plane.velo;
+        plane.transform.rotation = Quaternion.Euler(0, 0, -80);
+        plane.velo = 0.5f;
+        Engine.Step();
+        Assert.True(0.5f - plane.velo > gentleLoss, "a steeper climb loses more");
         plane.transform.rotation = Quaternion.Euler(0, 0, 60);
         plane.velo = plane.maxVelo;
         Engine.Step();
