@@ -45,8 +45,8 @@ public class PlaneController : MonoBehaviour
         //Slerp is an intepolation between quatonions, finally modifying the actual variable in the scene the transform
         this.transform.rotation = Quaternion.Slerp(transform.rotation, transform.rotation * reqRot, Time.deltaTime * speedOfRotationTransition);
 
-        lastForceApplied = this.transform.right * thrust* -1 - lastForceApplied;
-        rb.AddForce(lastForceApplied, ForceMode.Impulse);
+        rb.AddForce(this.transform.right * thrust* -1 - lastForceApplied, ForceMode.Impulse);
+        lastForceApplied = this.transform.right * thrust* -1;
 
     }
 }

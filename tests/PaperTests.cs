@@ -104,6 +104,8 @@ public class PaperTests
         Game.Near(input, -plane.transform.right);
         Game.Near(plane.transform.rotation * offset, cam.offset);
         Game.Near(input * 10, body.velocity);
+        Engine.Step(2);
+        Game.Near(input * 10, body.velocity);
 
         Quaternion before = plane.transform.rotation;
         Input.SetAxis("Vertical", 1);
