@@ -45,8 +45,9 @@ public class PlaneController : MonoBehaviour
         //Slerp is an intepolation between quatonions, finally modifying the actual variable in the scene the transform
         this.transform.rotation = Quaternion.Slerp(transform.rotation, transform.rotation * reqRot, Time.deltaTime * speedOfRotationTransition);
 
-        rb.AddForce(this.transform.right * thrust* -1 - lastForceApplied, ForceMode.Impulse);
-        lastForceApplied = this.transform.right * thrust* -1;
+        Vector3 force = this.transform.right * thrust* -1;
+        rb.AddForce(force - lastForceApplied, ForceMode.Impulse);
+        lastForceApplied = force;
 
     }
 }
