@@ -11,7 +11,7 @@ public class CarControllerNonphysics : MonoBehaviour
     public bool enqueuedFlag;
 
     //each entry holds a waypoint and the road that leaves it; the last one has no road
-    private LinkedList<(Waypoint, (Matrix MNEW, float DMIN, List<Vector3> Y))> route;
+    private LinkedList<(Waypoint, (Matrix bezierProduct, float length, List<Vector3> controlPoints))> route;
     private Waypoint at;
     private float t;
 
@@ -25,9 +25,9 @@ public class CarControllerNonphysics : MonoBehaviour
     //drives to a destination picked among the graph's waypoints
     void PickRoute()
     {
-        List<Waypoint> waypoints = new List<Waypoint>(Waypoint.Back);
+        List<Waypoint> waypoints = new List<Waypoint>(Waypoint.Roads);
         waypoints.Remove(at);
-        route = Waypoint.Back.AStarPath(at, waypoints[Random.Range(0, waypoints.Count)],
+        route = Waypoint.Roads.AStarPath(at, waypoints[Random.Range(0, waypoints.Count)],
             (a, b) => Vector3.Distance(a.transform.position, b.transform.position));
         t = 0;
     }
@@ -45,10 +45,10 @@ public class CarControllerNonphysics : MonoBehaviour
             return;
         }
 
-        (Matrix MNEW, float DMIN, List<Vector3> Y) road = route.First.Value.Item2;
-        t = Mathf.Min(t + speed * Time.deltaTime / road.DMIN, 1);
-        transform.SetPositionAndRotation((Vector3)(road.MNEW * Matrix.Bezier(t)),
-            Quaternion.LookRotation(Matrix.BezierTangent(road.Y, t)));
+        (Matrix bezierProduct, float length, List<Vector3> controlPoints) road = route.First.Value.Item2;
+        t = Mathf.Min(t + speed * Time.deltaTime / road.length, 1);
+        transform.SetPositionAndRotation((Vector3)(road.bezierProduct * Matrix.Bezier(t)),
+            Quaternion.LookRotation(Matrix.BezierTangent(road.controlPoints, t)));
 
         if (t == 1)
         {

@@ -18,16 +18,16 @@ public class LevelStart : MonoBehaviour
     }
 
     public void StartLevel() {
-        Waypoint.Back =
-            new WeightedGraph<Waypoint, (Matrix MNEW, float DMIN, List<Vector3> Y)>();
+        Waypoint.Roads =
+            new WeightedGraph<Waypoint, (Matrix bezierProduct, float length, List<Vector3> controlPoints)>();
         SceneManager.LoadScene(SceneManager.GetActiveScene().name, LoadSceneMode.Single);
         pause.SetActive(true);
         Time.timeScale = 1;
     }
 
     public void StartGame() {
-        Waypoint.Back = 
-            new WeightedGraph<Waypoint, (Matrix MNEW, float DMIN, List<Vector3> Y)>();
+        Waypoint.Roads = 
+            new WeightedGraph<Waypoint, (Matrix bezierProduct, float length, List<Vector3> controlPoints)>();
         SceneManager.LoadScene("MainScene");
     }
 

@@ -5,8 +5,8 @@ using DataStructures;
 public class Waypoint : MonoBehaviour
 {
     //the road graph: each pair is the Bezier road from one waypoint to the next
-    public static WeightedGraph<Waypoint, (Matrix MNEW, float DMIN, List<Vector3> Y)> Back =
-        new WeightedGraph<Waypoint, (Matrix MNEW, float DMIN, List<Vector3> Y)>();
+    public static WeightedGraph<Waypoint, (Matrix bezierProduct, float length, List<Vector3> controlPoints)> Roads =
+        new WeightedGraph<Waypoint, (Matrix bezierProduct, float length, List<Vector3> controlPoints)>();
     //where the goal cars start, first come first taken
     public static List<Waypoint> startLocations = new List<Waypoint>();
 
@@ -26,10 +26,10 @@ public class Waypoint : MonoBehaviour
             //the inner control points lie along each waypoint's facing
             Vector3 from = transform.position, end = to.transform.position;
             float reach = Vector3.Distance(from, end) / 3;
-            List<Vector3> y = new List<Vector3> { from, from + transform.forward * reach, end - to.transform.forward * reach, end };
-            Matrix mnew = Matrix.BezierProduct(y[0], y[1], y[2], y[3]);
-            float dmin = Matrix.PathLength(mnew);
-            Back.Pair(this, to, dmin, (mnew, dmin, y));
+            List<Vector3> controlPoints = new List<Vector3> { from, from + transform.forward * reach, end - to.transform.forward * reach, end };
+            Matrix bezierProduct = Matrix.BezierProduct(controlPoints[0], controlPoints[1], controlPoints[2], controlPoints[3]);
+            float length = Matrix.PathLength(bezierProduct);
+            Roads.Pair(this, to, length, (bezierProduct, length, controlPoints));
         }
     }
 }

@@ -19,7 +19,7 @@ static class Game
         {
             Input.SetAxis(axis, 0);
         }
-        Waypoint.Back = new WeightedGraph<Waypoint, (Matrix MNEW, float DMIN, List<Vector3> Y)>();
+        Waypoint.Roads = new WeightedGraph<Waypoint, (Matrix bezierProduct, float length, List<Vector3> controlPoints)>();
         Waypoint.startLocations.Clear();
         SceneManager.LoadScene(scene);
         Engine.Step();

@@ -27,10 +27,10 @@ public class GameTests
     public void StartGameLoadsTheMainSceneOnANewRoadGraph()
     {
         Game.Load("Menu");
-        Waypoint.Back.Add(new GameObject("Old Waypoint").AddComponent<Waypoint>());
+        Waypoint.Roads.Add(new GameObject("Old Waypoint").AddComponent<Waypoint>());
         GameObject.Find("MainCanvas").SendMessage("StartGame");
         Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
-        Assert.Equal(4, Waypoint.Back.Count);
+        Assert.Equal(4, Waypoint.Roads.Count);
     }
 
     [Fact]
@@ -138,7 +138,7 @@ public class GameTests
         Assert.Equal(0, Time.timeScale);
         GameObject.Find("Death Canvas (1)").SendMessage("StartLevel");
         Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
-        Assert.Equal(4, Waypoint.Back.Count);
+        Assert.Equal(4, Waypoint.Roads.Count);
         Assert.NotNull(GameObject.Find("Pause Menu Canvas (1)"));
         Transform car = GameObject.Find("Car 1").transform;
         Engine.Step();
