@@ -106,15 +106,15 @@ public class PaperStateManager : MonoBehaviour
 
         // Prevents glitch when root motion is being used
         // Will prevent the player position from all being thrown back to zero
-        states[0].transform.position = states[(int)currentStateID].transform.position;
-        states[1].transform.position = states[(int)currentStateID].transform.position;
-        states[2].transform.position = states[(int)currentStateID].transform.position;
-        states[3].transform.position = states[(int)currentStateID].transform.position;
+        states[0].transform.position = states[currentStateID].transform.position;
+        states[1].transform.position = states[currentStateID].transform.position;
+        states[2].transform.position = states[currentStateID].transform.position;
+        states[3].transform.position = states[currentStateID].transform.position;
 
-        states[0].transform.rotation = states[(int)currentStateID].transform.rotation;
-        states[1].transform.rotation = states[(int)currentStateID].transform.rotation;
-        states[2].transform.rotation = states[(int)currentStateID].transform.rotation;
-        states[3].transform.rotation = states[(int)currentStateID].transform.rotation;
+        states[0].transform.rotation = states[currentStateID].transform.rotation;
+        states[1].transform.rotation = states[currentStateID].transform.rotation;
+        states[2].transform.rotation = states[currentStateID].transform.rotation;
+        states[3].transform.rotation = states[currentStateID].transform.rotation;
         
     }
 

@@ -224,7 +224,7 @@ namespace DataStructures {
 		/// </summary>
 		/// <returns></returns>
 		public IEnumerator <T> GetEnumerator () {
-			return (IEnumerator <T>) this.back.Keys.GetEnumerator ();
+			return this.back.Keys.GetEnumerator ();
 		}
 
 		/// <summary>
