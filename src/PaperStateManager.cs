@@ -135,7 +135,6 @@ public class PaperStateManager : MonoBehaviour
     {
         //save the rotation and velocities
         Quaternion rot = states[nextStateID].transform.rotation;
-        Rigidbody rb = states[nextStateID].GetComponent<Rigidbody>();//save rigid body
         Vector3 velo = states[currentStateID].GetComponent<Rigidbody>().velocity;
         Debug.Log(velo);
 

@@ -27,8 +27,6 @@ public class PidgeonPerchManager : MonoBehaviour
 
     public GameObject getClosestOpenPerch(GameObject pidgeon)
     {
-        GameObject closest = null;
-
         foreach (GameObject perch in perches.OrderBy(perch => Vector3.Distance(pidgeon.transform.position, perch.transform.position)).ToList())
         {
             if (!perch.GetComponent<PidgeonPerch>().isOccupied && perch.GetComponent<PidgeonPerch>().isInView(pidgeon))
@@ -36,7 +34,7 @@ public class PidgeonPerchManager : MonoBehaviour
                 return perch;
             }
         }
-        return closest;
+        return null;
     }
 
 
